@@ -1,0 +1,45 @@
+public struct BaseBasic
+{
+	public int m_id;
+
+	public int m_coord_id;
+
+	public Coord m_coord;
+
+	public string m_name;
+
+	public int m_unlock_block;
+
+	/// <summary>
+	/// Must stay the exact negation of ==; both compare only id, coordinate id and name.
+	/// </summary>
+	public static bool operator !=(BaseBasic a, BaseBasic b)
+	{
+		bool result;
+		// Equality ignores m_coord and m_unlock_block, so bases differing only there compare
+		// equal.
+		if (a.m_id == b.m_id && a.m_coord_id == b.m_coord_id && a.m_name == b.m_name)
+		{
+			result = false;
+		}
+		else
+		{
+			result = true;
+		}
+		return result;
+	}
+
+	public static bool operator ==(BaseBasic a, BaseBasic b)
+	{
+		bool result;
+		if (a.m_id == b.m_id && a.m_coord_id == b.m_coord_id && a.m_name == b.m_name)
+		{
+			result = true;
+		}
+		else
+		{
+			result = false;
+		}
+		return result;
+	}
+}
