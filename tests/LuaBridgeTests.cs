@@ -2,7 +2,7 @@ using LuaInterface;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests
+namespace Tests
 {
     public class LuaBridgeTests
     {

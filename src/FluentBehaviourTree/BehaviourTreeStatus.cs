@@ -1,0 +1,9 @@
+namespace FluentBehaviourTree
+{
+    public enum BehaviourTreeStatus
+    {
+        Success,
+        Failure,
+        Running,
+    }
+}
