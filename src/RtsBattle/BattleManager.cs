@@ -53,6 +53,8 @@ namespace RtsBattle
 
             var hero = (HeroUnit)factory.CreateUnit(config.m_hero, true, true);
             hero.Id = config.m_hero_id;
+            troop.Speed = hero.Speed;
+            troop.MaxSpeed = hero.MaxSpeed;
             AddMember(troop, hero);
             for (int i = 0; i < config.m_soldier_count; i++)
             {

@@ -91,7 +91,7 @@ namespace RtsBattle.FSM
             }
             else
             {
-                Vector3 new_pos = tfm.position + dir * speed;
+                Vector3 new_pos = tfm.position + dir.normalized * speed;
 
                 // 方向反向判定,由于步长不能减少,断掉的时候判定会出错
                 if (Vector3.Dot((target_point - new_pos).normalized, dir.normalized) < 0)
