@@ -5,7 +5,7 @@ using UnityEngine;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum UpdateType { Normal, Late, Fixed }
+    public enum UpdateType { Normal, Late }
 
     public class Tweener
     {
@@ -55,8 +55,7 @@ namespace DG.Tweening
 
         internal static Tweener Add(Tweener tween)
         {
-            // Host.Reset flags only the objects as destroyed.
-            if (!s_runner || !s_runner.gameObject)
+            if (!s_runner)
             {
                 s_tweens.Clear();
                 var go = new GameObject("[DOTween]");
@@ -81,7 +80,6 @@ namespace DG.Tweening
         }
 
         void Awake() { m_real = Time.realtimeSinceStartup; }
-        void FixedUpdate() { Run(UpdateType.Fixed, Time.fixedDeltaTime); }
         void Update() { Run(UpdateType.Normal, Time.deltaTime); }
         void LateUpdate() { Run(UpdateType.Late, Time.deltaTime); m_real = Time.realtimeSinceStartup; }
     }

@@ -36,8 +36,6 @@ namespace UnityEngine.AI
         public float speed = 3.5f, acceleration = 8f, stoppingDistance;
         private Queue<Vector3> m_corners = new Queue<Vector3>();
 
-        public bool hasPath { get { return m_corners.Count > 0; } }
-
         public bool CalculatePath(Vector3 target, NavMeshPath path)
         {
             path.corners = new[] { transform.position, target };
