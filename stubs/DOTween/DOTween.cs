@@ -30,18 +30,26 @@ namespace DG.Tweening
             {
                 m_started = true;
                 m_from = m_target.position;
-                // Shake offsets: vibrato a second, pseudo-random, shrinking, from and back to zero.
-                var r = new System.Random(7);
-                int n = System.Math.Max(2, Mathf.RoundToInt(m_vibrato * m_duration));
-                m_shake = new Vector3[n + 1];
-                for (int i = 1; i < n; i++)
-                    m_shake[i] = Vector3.Scale(m_strength, new Vector3(r.Next(-99, 99), r.Next(-99, 99), r.Next(-99, 99)) / 99) * (1 - (float)i / n);
+                if (m_is_shake)
+                {
+                    // Shake offsets: vibrato a second, pseudo-random, shrinking, from and back to zero.
+                    var r = new System.Random(7);
+                    int n = System.Math.Max(2, Mathf.RoundToInt(m_vibrato * m_duration));
+                    m_shake = new Vector3[n + 1];
+                    for (int i = 1; i < n; i++)
+                        m_shake[i] = Vector3.Scale(m_strength, new Vector3(r.Next(-99, 99), r.Next(-99, 99), r.Next(-99, 99)) / 99) * (1 - (float)i / n);
+                }
             }
             m_elapsed += dt;
-            float t = m_duration <= 0 ? 1 : Mathf.Min(1, m_elapsed / m_duration), f = t * (m_shake.Length - 1);
+            float t = m_duration <= 0 ? 1 : Mathf.Min(1, m_elapsed / m_duration);
+            if (!m_is_shake)
+            {
+                m_target.position = t >= 1 ? m_to : Vector3.Lerp(m_from, m_to, 1 - (1 - t) * (1 - t));
+                return t >= 1;
+            }
+            float f = t * (m_shake.Length - 1);
             int k = Mathf.Min((int)f, m_shake.Length - 2);
-            if (m_is_shake) m_target.position = t >= 1 ? m_from : m_from + Vector3.Lerp(m_shake[k], m_shake[k + 1], f - k);
-            else m_target.position = t >= 1 ? m_to : Vector3.Lerp(m_from, m_to, 1 - (1 - t) * (1 - t));
+            m_target.position = t >= 1 ? m_from : m_from + Vector3.Lerp(m_shake[k], m_shake[k + 1], f - k);
             return t >= 1;
         }
     }

@@ -113,9 +113,8 @@ namespace UnityEngine
 
         static float Wrap(float a) { a %= 360; return a < 0 ? a + 360 : a; }
 
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-        public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+        /// <summary>Faces forward with no roll (up is the world's up).</summary>
+        public static Quaternion LookRotation(Vector3 forward)
         {
             if (forward.sqrMagnitude < 1e-10f) return identity;
             Vector3 f = forward.normalized;
