@@ -36,7 +36,7 @@ public static class Program
         }
         System.Console.WriteLine("after the cast: hero plays " + hero.Animator.CurrentState + ", enemy hero health " + enemy.Health + " of " + enemy.MaxHealth + ", skill cooldown " + hero.CDController.GetSkillCd(hero.SkillList[0].Id).ToString("F1") + " s");
 
-        System.Console.WriteLine("camera after the skill's close-up (its clip is blank art) at " + camera.transform.position);
+        System.Console.WriteLine("camera after the cast at " + camera.transform.position);
         Host.SetMousePosition(new Vector3(640, 360, 0));
         Host.SetMouseButton(0, true);
         Host.Frame();

@@ -60,7 +60,6 @@ public class NewSoundManager
     public static bool Play(string sound_name)
     {
         Init();
-        sound_name = "BGM";
 
         // For example, "BGM" gives "PLAY_BGM".
         string event_name = m_prefix_play + sound_name;

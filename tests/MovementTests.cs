@@ -47,14 +47,15 @@ public class MovementTests
     }
 
     [Fact]
-    public void NavMeshMoverLetsTheAgentWalkThereAndNeverEnds()
+    public void NavMeshMoverLetsTheAgentWalkThereThenEnds()
     {
         BattleScene.Build();
         var unit = Unit();
         var dest = new Vector3(-6, 0, 4);
-        Drive(unit, new MovingState(unit, new NavMeshMover(), dest), 200);
-        Near(dest, unit.transform.position);
-        Assert.Equal("Moving", unit.GetCurrentStateName());
+        Drive(unit, new MovingState(unit, new NavMeshMover(), dest), 400);
+        Near(dest, unit.transform.position, 0.2f);
+        Assert.Equal("Idle", unit.GetCurrentStateName());
+        Assert.False(unit.NavAgent.enabled);
     }
 
     [Fact]
@@ -92,22 +93,29 @@ public class MovementTests
     }
 
     [Fact]
-    public void TroopMembersKeepTheirSlotsWhileTheTroopMovesAndStandWhenItStops()
+    public void TroopMembersKeepTheirSlotsWhileTheTroopMarchesAndStandWhenItStops()
     {
         BattleScene.Build();
         var troop = Game.TroopManager.GetTroops()[0];
-        var dest = troop.transform.position + new Vector3(6, 0, 6);
-        troop.ChangeState(new MovingState(troop, new SimpleMover(), dest));
+        var nav_member = troop.TroopMembers[1].unit;
+        nav_member.ChangeState(new FollowState(nav_member, new FollowNavMover(), troop.transform));
+        var dest = troop.transform.position + new Vector3(6, 0, 0);
+        troop.ChangeState(new MovingState(troop, new AStarNavMover(), dest));
         float worst = 0;
-        for (int i = 0; i < 1000 && troop.GetCurrentStateName() == "Moving"; i++)
+        int frames = 0;
+        for (; frames < 1000 && troop.GetCurrentStateName() == "Moving"; frames++)
         {
             Host.Frame();
             foreach (var m in troop.TroopMembers)
-                worst = Mathf.Max(worst, troop.GetMemberPosition(m.unit, out var slot) ? Vector3.Distance(slot, m.unit.transform.position) : 99);
+                if (frames >= 20) // after the turn onto its course
+                    worst = Mathf.Max(worst, troop.GetMemberPosition(m.unit, out var slot) ? Vector3.Distance(slot, m.unit.transform.position) : 99);
         }
         Assert.Equal("Idle", troop.GetCurrentStateName());
-        Near(dest, troop.transform.position);
+        Near(dest, troop.transform.position, 0.2f);
+        Assert.InRange(frames, 95, 105); // 6 units at the hero's speed of 3, 20 ms a frame
         Assert.True(worst < 2f, "worst " + worst); // the follow range
+        Assert.True(troop.transform.forward.x > 0.9f, "facing " + troop.transform.forward);
+        Assert.True(nav_member.NavAgent.enabled);
         var stopped = troop.TroopMembers.Select(m => m.unit.transform.position).ToList();
         Host.Frames(20);
         Assert.Equal(stopped, troop.TroopMembers.Select(m => m.unit.transform.position));

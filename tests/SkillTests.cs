@@ -60,6 +60,7 @@ namespace Tests
             Assert.Equal(0, troop.Anger);
             Assert.False(hero.LineRenderer.enabled);
             Host.Frames(50);
+            Assert.Equal(new Vector3(0, 20, -20), camera.transform.position);
             Assert.Equal(450, enemy.Health);
             Assert.Equal(500, hero.Health);
             Assert.False(button.GetComponent<UIButton>().isEnabled);

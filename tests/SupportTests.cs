@@ -131,6 +131,7 @@ namespace Tests
                 File.Move(bank + ".off", bank);
             }
 
+            Assert.False(NewSoundManager.Play("NoSuchMusic"));
             Assert.True(NewSoundManager.Play("BGM"));
             Host.Frames(10);
             Assert.Equal(1, AkSoundEngine.PlayingCount);

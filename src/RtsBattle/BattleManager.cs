@@ -55,6 +55,7 @@ namespace RtsBattle
             hero.Id = config.m_hero_id;
             troop.Speed = hero.Speed;
             troop.MaxSpeed = hero.MaxSpeed;
+            troop.NavAgent.speed = hero.Speed;
             AddMember(troop, hero);
             for (int i = 0; i < config.m_soldier_count; i++)
             {

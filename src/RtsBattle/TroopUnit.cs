@@ -65,7 +65,7 @@ namespace RtsBattle
             m_members.Add(member);
             unit.transform.position = transform.TransformPoint(member.offset);
             unit.transform.rotation = transform.rotation;
-            unit.ChangeState(new FollowState(unit, transform));
+            unit.ChangeState(new FollowState(unit, new FollowMover(), transform));
         }
 
         public bool GetMemberPosition(BaseUnit unit, out Vector3 position)

@@ -1,5 +1,6 @@
 // Stand-in for Unity's navigation system (UnityEngine.AI): the agent walks its transform along the
-// corners it was given at its speed; there is no baked mesh, so every point is on the mesh.
+// corners it was given at its speed, facing the way it walks; there is no baked mesh, so every
+// point is on the mesh.
 using System.Collections.Generic;
 
 namespace UnityEngine.AI
@@ -61,6 +62,7 @@ namespace UnityEngine.AI
             while (m_corners.Count > 0 && step > 0)
             {
                 Vector3 to = m_corners.Peek() - transform.position;
+                if (to.x != 0 || to.z != 0) transform.rotation = Quaternion.LookRotation(new Vector3(to.x, 0, to.z));
                 if (to.magnitude > step) { transform.position += to.normalized * step; return; }
                 transform.position = m_corners.Dequeue();
                 step -= to.magnitude;

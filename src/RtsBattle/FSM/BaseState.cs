@@ -81,11 +81,12 @@ namespace RtsBattle.FSM
     /// </summary>
     public class FollowState : BaseState
     {
-        private FollowMover m_mover = new FollowMover();
+        private FollowMover m_mover;
         private Transform m_troop;
 
-        public FollowState(BaseUnit unit, Transform troop) : base(unit, "Follow")
+        public FollowState(BaseUnit unit, FollowMover mover, Transform troop) : base(unit, "Follow")
         {
+            m_mover = mover;
             m_troop = troop;
         }
 

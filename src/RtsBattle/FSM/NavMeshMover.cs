@@ -14,7 +14,8 @@ namespace RtsBattle.FSM
         private NavMeshPath m_path = new NavMeshPath();
 
         /// <summary>
-        /// The path is built right away; the agent then moves the unit with no per-frame work.
+        /// The path is built right away; the agent then moves the unit and Update only checks
+        /// arrival.
         /// </summary>
         public override bool SetDestination(BaseState state, Vector3 dest)
         {
@@ -78,10 +79,15 @@ namespace RtsBattle.FSM
         }
 
         /// <summary>
-        /// The agent does the moving; this mover never sets IsEnd itself.
+        /// The agent does the moving; the move ends once the unit is within 0.2 units of the
+        /// destination.
         /// </summary>
         public override void Update(BaseState state)
         {
+            if (Vector3.SqrMagnitude(m_unit.transform.position - m_destination) < MIN_DIST_SQR)
+            {
+                IsEnd = true;
+            }
         }
     }
 }
