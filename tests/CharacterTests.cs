@@ -14,29 +14,12 @@ namespace Tests
         Transform m_cam;
         GridGraph m_grid;
 
-        // 40 x 40 grid of 1-unit nodes around the origin; the character stands on node (20, 20).
         void Build()
         {
-            Host.Reset();
-            m_grid = (GridGraph)AstarPath.CreateGrid(Vector3.zero, 40, 40, 1f).graphs[0];
-            var root = new GameObject("root").transform;
-            var mid = new GameObject("mid").transform;
-            mid.parent = root;
-            var road = new GameObject("road_root");
-            road.transform.parent = root;
-            m_line = road.AddComponent<LineRenderer>();
-            var go = new GameObject("character");
-            go.transform.parent = mid;
-            go.transform.position = new Vector3(0.5f, 0, 0.5f);
-            go.AddComponent<Seeker>();
-            go.AddComponent<CharacterController>();
-            go.AddComponent<Animator>();
-            m_char = go.AddComponent<Character>();
-            m_cam = new GameObject("camera").transform;
-            m_cam.position = new Vector3(0.5f, 20, -19.5f);
-            m_cam.LookAt(go.transform.position);
-            Host.Frame();
-            m_char.SetCamera(m_cam.gameObject.AddComponent<Camera>());
+            m_char = MapScene.Build();
+            m_grid = (GridGraph)AstarPath.active.graphs[0];
+            m_line = GameObject.Find("road_root").GetComponent<LineRenderer>();
+            m_cam = GameObject.Find("camera").transform;
         }
 
         [Fact]
@@ -86,9 +69,6 @@ namespace Tests
         public void ClickRecordsGroundHitAsTarget()
         {
             Build();
-            var ground = new GameObject("ground") { layer = 31 };
-            ground.transform.position = new Vector3(0, -0.5f, 0);
-            ground.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
             Host.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
             Host.SetMouseButton(0, true);
             Host.Frame();

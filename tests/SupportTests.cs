@@ -134,14 +134,14 @@ namespace Tests
             Assert.False(NewSoundManager.Play("NoSuchMusic"));
             Assert.True(NewSoundManager.Play("BGM"));
             Host.Frames(10);
-            Assert.Equal(1, AkSoundEngine.PlayingCount);
+            Assert.Equal(new[] { "PLAY_BGM" }, AkSoundEngine.PlayingEvents);
             NewSoundManager.Stop("BGM");
-            Assert.Equal(2, AkSoundEngine.PlayingCount);
+            Assert.Equal(new[] { "PLAY_BGM", "STOP_BGM" }, AkSoundEngine.PlayingEvents);
             Host.Frame();
-            Assert.Equal(0, AkSoundEngine.PlayingCount);
+            Assert.Empty(AkSoundEngine.PlayingEvents);
             // The end callbacks cleared the playing list, so a second stop posts nothing.
             NewSoundManager.Stop("BGM");
-            Assert.Equal(0, AkSoundEngine.PlayingCount);
+            Assert.Empty(AkSoundEngine.PlayingEvents);
         }
 
         [Fact]

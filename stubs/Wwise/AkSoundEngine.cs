@@ -53,8 +53,8 @@ public static class AkSoundEngine
     static Dictionary<string, uint> s_bank_ids = new Dictionary<string, uint>();
     static List<Playing> s_playing = new List<Playing>();
 
-    /// <summary>Events posted whose end has not been rendered yet.</summary>
-    public static int PlayingCount { get { return s_playing.Count; } }
+    /// <summary>The names of the events posted whose end has not been rendered yet.</summary>
+    public static List<string> PlayingEvents { get { return s_playing.ConvertAll(p => p.m_name); } }
 
     /// <summary>Drops every bank, the base path and the playing events.</summary>
     public static void Term()
