@@ -38,6 +38,8 @@ public class SkillButton : MonoBehaviour
     private float m_last_press_time;
     private bool m_pressed;
     public bool Pressed { get { return m_pressed; } }
+    // False when the press only switched to the skill the unit is already casting.
+    private bool m_press_started_cast;
 
     private bool m_is_global;
 
@@ -158,7 +160,8 @@ public class SkillButton : MonoBehaviour
             Game.CameraManager.SetMapDraggable(false);
 
             //只为了更换技能时，不暂停游戏，也不提前释放技能
-            if (m_unit.CurrentSkillIndex != SkillIndex)
+            m_press_started_cast = m_unit.CurrentSkillIndex != SkillIndex;
+            if (m_press_started_cast)
             {
                 DontDestroyObject<Game>.Instance.PauseGame();
                 var ai = m_unit.GetComponent<AIController>();
@@ -174,6 +177,14 @@ public class SkillButton : MonoBehaviour
                 m_unit.Animator.updateMode = AnimatorUpdateMode.UnscaledTime;
                 m_last_press_time = Time.realtimeSinceStartup;
             }
+        }
+        else if (!m_press_started_cast)
+        {
+            // The press neither paused play nor started the skill: release only undoes the drag
+            // lock and the hold preview.
+            Game.CameraManager.SetMapDraggable(true);
+            ((HeroUnit)m_unit).LineRenderer.enabled = false;
+            m_release_range_renderer.enabled = false;
         }
         else
         {

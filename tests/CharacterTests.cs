@@ -53,6 +53,7 @@ namespace Tests
                     if (x != 30 || z != 30) m_grid.SetWalkable(x, z, false);
             var walled = new Vector3(10.5f, 0, 10.5f);
             m_char.UpdateTargetPositon(null, walled);
+            Host.Frame(); // the path comes back a frame later
             Assert.Equal(2, m_line.positionCount);
             Host.Frames(140);
             Assert.Equal(2, m_line.positionCount);
@@ -62,6 +63,7 @@ namespace Tests
             var answers = new List<bool>();
             m_char.ChcekPositionValid(answers.Add, new Vector3(-5.5f, 0, 3.5f));
             m_char.ChcekPositionValid(answers.Add, walled);
+            Host.Frame();
             Assert.Equal(new[] { true, false }, answers.ToArray());
         }
 

@@ -59,6 +59,11 @@ namespace Tests
             Assert.Equal(1, Time.timeScale);
             Assert.Equal(0, troop.Anger);
             Assert.False(hero.LineRenderer.enabled);
+            // A press on the skill being cast only switches to it: its release casts nothing.
+            troop.OnHandleAgentMsg(new AgentDataChange(AgentDataType.Anger, 100));
+            button.gameObject.SendMessage("OnPress", true);
+            button.gameObject.SendMessage("OnPress", false);
+            Assert.Equal(100, troop.Anger);
             Host.Frames(50);
             Assert.Equal(new Vector3(0, 20, -20), camera.transform.position);
             Assert.Equal(450, enemy.Health);

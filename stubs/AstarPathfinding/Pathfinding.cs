@@ -1,5 +1,6 @@
 // Replacement for the A* Pathfinding Project (Pathfinding namespace, global AstarPath): a real A* over a grid graph, with only the members this project calls.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Pathfinding;
@@ -293,14 +294,22 @@ namespace Pathfinding
             return StartPath(ABPath.Construct(start, end, null), callback);
         }
 
+        /// <summary>As the real pathfinder does, the path is searched and handed back in a later
+        /// frame, never during this call.</summary>
         public Path StartPath(Path p, OnPathDelegate callback)
         {
+            StartCoroutine(Search(p, callback));
+            return p;
+        }
+
+        IEnumerator Search(Path p, OnPathDelegate callback)
+        {
+            yield return null;
             var ab = p as ABPath;
             if (ab != null) ab.Calculate();
             else p.Fail("Only ABPath is supported");
             if (p.m_callback != null) p.m_callback(p);
             if (callback != null) callback(p);
-            return p;
         }
     }
 }

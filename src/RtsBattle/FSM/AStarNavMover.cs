@@ -178,6 +178,10 @@ namespace RtsBattle.FSM
         /// Set by the path callback; Enter or Update then hands the first waypoint to the agent.
         /// </summary>
         private bool m_dirty_dest;
+        /// <summary>
+        /// Set from the request until its callback runs; Update waits for it.
+        /// </summary>
+        private bool m_path_pending;
 
         public override bool SetDestination(BaseState state, Vector3 dest)
         {
@@ -192,12 +196,16 @@ namespace RtsBattle.FSM
             ABPath p = ABPath.Construct(m_unit.transform.localPosition, dest, null);
             p.traversalProvider = m_provider;
             p.nnConstraint = new GridSizeableConstraint(m_provider.m_width);
+            // The old goals lead to the old destination: none is followed once a new one is asked.
+            goals.Clear();
+            m_path_pending = true;
 
             // The callback runs later, after Exit may have cleared m_unit, which is why it checks
             // for null first.
             m_unit.Seeker.StartPath(p, _p =>
                 {
                     if (m_unit == null) return;
+                    m_path_pending = false;
                     var path = _p as ABPath;
 
                     if (path == null)
@@ -318,7 +326,7 @@ namespace RtsBattle.FSM
 
         public override void Update(BaseState state)
         {
-            if (IsEnd == true)
+            if (IsEnd == true || m_path_pending)
             {
                 return;
             }

@@ -33,7 +33,7 @@ namespace RtsBattle.FSM
             this.m_unit.NavAgent.SetPath(m_path);
 
             // Ratio of path length to straight distance, e.g. corners totalling 15 units to a
-            // point 10 units away store 1.5.
+            // point 10 units away store 1.5; a destination on the unit stores 1.
             if (m_unit.UnitType == EnumUnitType.Cavalry)
             {
                 var dist_deswt = Vector3.Distance(m_destination, m_unit.transform.position);
@@ -44,7 +44,7 @@ namespace RtsBattle.FSM
                     dist_path += Vector3.Distance(corners[i], corners[i + 1]);
                 }
 
-                m_unit.PrivateBlackboard.SetVariable("CAVALRY_PATH_RATIO", dist_path / dist_deswt);
+                m_unit.PrivateBlackboard.SetVariable("CAVALRY_PATH_RATIO", dist_deswt > 0 ? dist_path / dist_deswt : 1);
             }
 
             return true;

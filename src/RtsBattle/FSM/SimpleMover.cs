@@ -42,8 +42,10 @@ namespace RtsBattle.FSM
                 return;
             }
 
-            // Within 0.1 units, snap onto the destination and end.
-            if (Vector3.SqrMagnitude(m_unit.transform.position - m_dest) < MIN_DIST_SQR)
+            // Within 0.1 units on x and z, snap onto the destination and end.
+            var diff = m_dest - m_unit.transform.position;
+            diff.y = 0;
+            if (diff.sqrMagnitude < MIN_DIST_SQR)
             {
                 m_unit.transform.position = m_dest;
                 IsEnd = true;
@@ -51,10 +53,8 @@ namespace RtsBattle.FSM
             }
 
             m_unit.transform.LookAt(m_dest);
-            // Normalised before y is dropped, so movement stays in the horizontal plane.
-            var diff = (m_dest - m_unit.transform.position).normalized;
-            diff.y = 0;
-            m_unit.transform.Translate(diff * m_unit.Speed * Time.deltaTime, Space.World);
+            // y is dropped before normalising, so the unit moves at full speed in the horizontal plane.
+            m_unit.transform.Translate(diff.normalized * m_unit.Speed * Time.deltaTime, Space.World);
         }
 
         /// <summary>
