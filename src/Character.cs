@@ -8,7 +8,7 @@ public class Character : MonoBehaviour
     public Vector3 targetPosition;
     Seeker seeker;
     CharacterController controller;
-    Animator animaotr;
+    Animator animator;
     Camera camera;
     Transform camera_trans;
 
@@ -43,8 +43,8 @@ public class Character : MonoBehaviour
 
         seeker = GetComponent<Seeker>();
         controller = GetComponent<CharacterController>();
-        animaotr = GetComponent<Animator>();
-        animaotr.Play(Idle);
+        animator = GetComponent<Animator>();
+        animator.Play(Idle);
         // Requires a sibling named "road_root" under the grandparent that carries a LineRenderer.
         lineRenderer =transform.parent.parent.Find("road_root").GetComponent< LineRenderer>();
         lineRenderer.startWidth = 1f;
@@ -199,7 +199,7 @@ public class Character : MonoBehaviour
         // physics step.
         if (currentWaypoint >= path.vectorPath.Count)
         {
-            animaotr.Play(Idle);
+            animator.Play(Idle);
             is_moving = false;
             if (move_call_back != null)
                 move_call_back(is_moving);
@@ -216,7 +216,7 @@ public class Character : MonoBehaviour
         dir *= moveSpeed * Time.fixedDeltaTime;
 
         controller.Move(dir);
-        animaotr.Play(Walk);
+        animator.Play(Walk);
         Quaternion newRotation = Quaternion.LookRotation(dir);
 
         transform.rotation = Quaternion.Slerp(transform.rotation, newRotation, Time.fixedDeltaTime * turnSpeed);

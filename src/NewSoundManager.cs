@@ -34,13 +34,13 @@ public class NewSoundManager
             AKRESULT ret = AkSoundEngine.AddBasePath(bank_path);
             Debug.LogError("soundbank path: " + bank_path + "; AddBasePath:" + ret);
 
-            uint banke_id = 0;
+            uint bank_id = 0;
             // Unloading first makes the load below start from a clean state; an already-loaded
             // bank still counts as success.
             ret = AkSoundEngine.UnloadBank("events", new IntPtr());
             Debug.LogError("'events' soundbank unload :" + ret);
 
-            ret = AkSoundEngine.LoadBank("events", -1, out banke_id);
+            ret = AkSoundEngine.LoadBank("events", -1, out bank_id);
             Debug.LogError("'events' soundbank load :" + ret);
             if (ret != AKRESULT.AK_Success && ret != AKRESULT.AK_BankAlreadyLoaded)
             {
@@ -82,13 +82,13 @@ public class NewSoundManager
     public static void Stop(string sound_name)
     {
         string event_name = m_prefix_play + sound_name;
-        string stop_evnet_name = m_prefix_stop + sound_name;
+        string stop_event_name = m_prefix_stop + sound_name;
         // The stop event only goes out while the play event is listed. The cookie is the PLAY_
         // name, so its entry gets cleared.
         if (s_playing_list.Contains(event_name) == true)
         {
             AkCallbackManager.EventCallback callback = EventCallBack;
-            AkSoundEngine.PostEvent(stop_evnet_name, s_manager, (uint)AkCallbackType.AK_EndOfEvent, callback, event_name);
+            AkSoundEngine.PostEvent(stop_event_name, s_manager, (uint)AkCallbackType.AK_EndOfEvent, callback, event_name);
         }
     }
 

@@ -111,13 +111,13 @@ namespace RtsBattle
             anim.runtimeAnimatorController = Instantiate(m_scene_camera.GetComponent<Animator>().runtimeAnimatorController);
             anim.CrossFade(name, 0);
 
-            float elaspe = 0;
-            while (elaspe < duration)
+            float elapsed = 0;
+            while (elapsed < duration)
             {
                 m_scene_camera.transform.position = target.position;
                 m_scene_camera.transform.rotation = target.rotation;
                 yield return null;
-                elaspe += Time.deltaTime;
+                elapsed += Time.deltaTime;
             }
             // Cleared only when the loop ends, so PlayAnimation stays blocked for the whole
             // duration.

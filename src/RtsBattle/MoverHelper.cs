@@ -32,9 +32,9 @@ namespace RtsBattle
             path.Clear();
             Vector3 c = a;
             float xd = Mathf.Abs(a.x - b.x);
-            float ze = Mathf.Abs(a.z - b.z);
-            float diff = Mathf.Abs(ze - xd);
-            if (ze > xd)
+            float zd = Mathf.Abs(a.z - b.z);
+            float diff = Mathf.Abs(zd - xd);
+            if (zd > xd)
             {
                 c.z = a.z + (b.z - a.z > 0 ? diff : -diff);
             }

@@ -36,7 +36,7 @@ namespace RtsBattle.FSM
             // point 10 units away store 1.5; a destination on the unit stores 1.
             if (m_unit.UnitType == EnumUnitType.Cavalry)
             {
-                var dist_deswt = Vector3.Distance(m_destination, m_unit.transform.position);
+                var dist_dest = Vector3.Distance(m_destination, m_unit.transform.position);
                 var dist_path = 0f;
                 var corners = m_path.corners;
                 for (int i = 0; i < corners.Length - 1; ++i)
@@ -44,7 +44,7 @@ namespace RtsBattle.FSM
                     dist_path += Vector3.Distance(corners[i], corners[i + 1]);
                 }
 
-                m_unit.PrivateBlackboard.SetVariable("CAVALRY_PATH_RATIO", dist_deswt > 0 ? dist_path / dist_deswt : 1);
+                m_unit.PrivateBlackboard.SetVariable("CAVALRY_PATH_RATIO", dist_dest > 0 ? dist_path / dist_dest : 1);
             }
 
             return true;
