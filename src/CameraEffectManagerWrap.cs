@@ -60,7 +60,6 @@ public class CameraEffectManagerWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int Set(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Exactly two arguments are required: the component (passed implicitly by a Lua colon
@@ -72,19 +71,17 @@ public class CameraEffectManagerWrap
 			CameraEffectManager.EffectType et = (CameraEffectManager.EffectType)ToLua.CheckObject(L, 2, typeof(CameraEffectManager.EffectType));
 			cameraEffectManager.Set(et);
 			// Set returns nothing to Lua, so zero results are reported.
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int op_Equality(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 2);
@@ -98,13 +95,12 @@ public class CameraEffectManagerWrap
 			bool b = x == y;
 			LuaDLL.lua_pushboolean(L, b);
 			// One boolean is left on the stack for Lua.
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
@@ -113,7 +109,6 @@ public class CameraEffectManagerWrap
 		// Declared outside the try so the catch block can tell a nil receiver from any other
 		// failure.
 		object obj = null;
-		int result;
 		try
 		{
 			// Uses ToObject rather than CheckObject, so a nil or wrongly typed receiver is not
@@ -123,7 +118,7 @@ public class CameraEffectManagerWrap
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			Material mat = cameraEffectManager.mat;
 			ToLua.Push(L, mat);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
@@ -132,36 +127,32 @@ public class CameraEffectManagerWrap
 			// index ... on a nil value" text. A wrong-type receiver leaves obj non-null, so the
 			// InvalidCastException message is passed through unchanged. Every getter and setter
 			// below follows this same pattern.
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index mat on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index mat on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_iterations(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			int iterations = cameraEffectManager.iterations;
 			LuaDLL.lua_pushinteger(L, iterations);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index iterations on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index iterations on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_blurSpread(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -169,21 +160,19 @@ public class CameraEffectManagerWrap
 			float blurSpread = cameraEffectManager.blurSpread;
 			// float widens to double without loss, so Lua sees exactly the stored value. The same
 			// holds for every float getter below.
-			LuaDLL.lua_pushnumber(L, (double)blurSpread);
-			result = 1;
+			LuaDLL.lua_pushnumber(L, blurSpread);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index blurSpread on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index blurSpread on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_downSample(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -191,40 +180,36 @@ public class CameraEffectManagerWrap
 			int downSample = cameraEffectManager.downSample;
 			// Integer fields are pushed with lua_pushinteger so Lua receives a whole number.
 			LuaDLL.lua_pushinteger(L, downSample);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index downSample on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index downSample on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_blurRadius(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float blurRadius = cameraEffectManager.blurRadius;
-			LuaDLL.lua_pushnumber(L, (double)blurRadius);
-			result = 1;
+			LuaDLL.lua_pushnumber(L, blurRadius);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index blurRadius on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index blurRadius on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_blurColorBlend(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -233,260 +218,234 @@ public class CameraEffectManagerWrap
 			// Color is a struct, so Lua receives a copy. Editing that copy in Lua does not change
 			// the component until it is assigned back through the setter.
 			ToLua.Push(L, blurColorBlend);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index blurColorBlend on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index blurColorBlend on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_IuminanceValue(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float iuminanceValue = cameraEffectManager.IuminanceValue;
-			LuaDLL.lua_pushnumber(L, (double)iuminanceValue);
-			result = 1;
+			LuaDLL.lua_pushnumber(L, iuminanceValue);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index IuminanceValue on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index IuminanceValue on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_thresholdColor(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			Color thresholdColor = cameraEffectManager.thresholdColor;
 			ToLua.Push(L, thresholdColor);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index thresholdColor on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index thresholdColor on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_bloomRate(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float bloomRate = cameraEffectManager.bloomRate;
-			LuaDLL.lua_pushnumber(L, (double)bloomRate);
-			result = 1;
+			LuaDLL.lua_pushnumber(L, bloomRate);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index bloomRate on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index bloomRate on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_focalDis(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float focalDis = cameraEffectManager.focalDis;
-			LuaDLL.lua_pushnumber(L, (double)focalDis);
-			result = 1;
+			LuaDLL.lua_pushnumber(L, focalDis);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index focalDis on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index focalDis on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_nocalDis(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float nocalDis = cameraEffectManager.nocalDis;
-			LuaDLL.lua_pushnumber(L, (double)nocalDis);
-			result = 1;
+			LuaDLL.lua_pushnumber(L, nocalDis);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index nocalDis on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index nocalDis on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_nearBlurScale(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float nearBlurScale = cameraEffectManager.nearBlurScale;
-			LuaDLL.lua_pushnumber(L, (double)nearBlurScale);
-			result = 1;
+			LuaDLL.lua_pushnumber(L, nearBlurScale);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index nearBlurScale on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index nearBlurScale on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_farBlurScale(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float farBlurScale = cameraEffectManager.farBlurScale;
-			LuaDLL.lua_pushnumber(L, (double)farBlurScale);
-			result = 1;
+			LuaDLL.lua_pushnumber(L, farBlurScale);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index farBlurScale on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index farBlurScale on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_fogBlurIteration(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			int fogBlurIteration = cameraEffectManager.fogBlurIteration;
 			LuaDLL.lua_pushinteger(L, fogBlurIteration);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogBlurIteration on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogBlurIteration on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_fogBlurDownSample(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			int fogBlurDownSample = cameraEffectManager.fogBlurDownSample;
 			LuaDLL.lua_pushinteger(L, fogBlurDownSample);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogBlurDownSample on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogBlurDownSample on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_fogColor(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			Color fogColor = cameraEffectManager.fogColor;
 			ToLua.Push(L, fogColor);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogColor on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogColor on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_fogDispearSpeed(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float fogDispearSpeed = cameraEffectManager.fogDispearSpeed;
-			LuaDLL.lua_pushnumber(L, (double)fogDispearSpeed);
-			result = 1;
+			LuaDLL.lua_pushnumber(L, fogDispearSpeed);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogDispearSpeed on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogDispearSpeed on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_fogRefreshTextureSpeed(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float fogRefreshTextureSpeed = cameraEffectManager.fogRefreshTextureSpeed;
-			LuaDLL.lua_pushnumber(L, (double)fogRefreshTextureSpeed);
-			result = 1;
+			LuaDLL.lua_pushnumber(L, fogRefreshTextureSpeed);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogRefreshTextureSpeed on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogRefreshTextureSpeed on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_effectType(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -495,20 +454,18 @@ public class CameraEffectManagerWrap
 			// The enum is pushed as a tolua enum object, which is the same form Set expects back
 			// in its second argument.
 			ToLua.Push(L, effectType);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index effectType on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index effectType on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_mat(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -517,20 +474,18 @@ public class CameraEffectManagerWrap
 			// type is reported as an argument error instead of an InvalidCastException.
 			Material mat = (Material)((UnityEngine.Object)ToLua.CheckUnityObject(L, 2, typeof(Material)));
 			cameraEffectManager.mat = mat;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index mat on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index mat on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_iterations(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -540,20 +495,18 @@ public class CameraEffectManagerWrap
 			// set_fogBlurIteration and set_fogBlurDownSample convert the same way.
 			int iterations = (int)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.iterations = iterations;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index iterations on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index iterations on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_blurSpread(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -563,60 +516,54 @@ public class CameraEffectManagerWrap
 			// nearest float.
 			float blurSpread = (float)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.blurSpread = blurSpread;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index blurSpread on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index blurSpread on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_downSample(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			int downSample = (int)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.downSample = downSample;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index downSample on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index downSample on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_blurRadius(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float blurRadius = (float)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.blurRadius = blurRadius;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index blurRadius on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index blurRadius on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_blurColorBlend(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -625,252 +572,227 @@ public class CameraEffectManagerWrap
 			// Lua-side value do not reach the component.
 			Color blurColorBlend = ToLua.ToColor(L, 2);
 			cameraEffectManager.blurColorBlend = blurColorBlend;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index blurColorBlend on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index blurColorBlend on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_IuminanceValue(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float iuminanceValue = (float)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.IuminanceValue = iuminanceValue;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index IuminanceValue on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index IuminanceValue on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_thresholdColor(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			Color thresholdColor = ToLua.ToColor(L, 2);
 			cameraEffectManager.thresholdColor = thresholdColor;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index thresholdColor on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index thresholdColor on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_bloomRate(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float bloomRate = (float)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.bloomRate = bloomRate;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index bloomRate on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index bloomRate on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_focalDis(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float focalDis = (float)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.focalDis = focalDis;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index focalDis on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index focalDis on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_nocalDis(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float nocalDis = (float)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.nocalDis = nocalDis;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index nocalDis on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index nocalDis on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_nearBlurScale(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float nearBlurScale = (float)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.nearBlurScale = nearBlurScale;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index nearBlurScale on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index nearBlurScale on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_farBlurScale(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float farBlurScale = (float)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.farBlurScale = farBlurScale;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index farBlurScale on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index farBlurScale on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_fogBlurIteration(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			int fogBlurIteration = (int)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.fogBlurIteration = fogBlurIteration;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogBlurIteration on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogBlurIteration on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_fogBlurDownSample(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			int fogBlurDownSample = (int)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.fogBlurDownSample = fogBlurDownSample;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogBlurDownSample on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogBlurDownSample on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_fogColor(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			Color fogColor = ToLua.ToColor(L, 2);
 			cameraEffectManager.fogColor = fogColor;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogColor on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogColor on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_fogDispearSpeed(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float fogDispearSpeed = (float)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.fogDispearSpeed = fogDispearSpeed;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogDispearSpeed on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogDispearSpeed on a nil value"));
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_fogRefreshTextureSpeed(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			CameraEffectManager cameraEffectManager = (CameraEffectManager)obj;
 			float fogRefreshTextureSpeed = (float)LuaDLL.luaL_checknumber(L, 2);
 			cameraEffectManager.fogRefreshTextureSpeed = fogRefreshTextureSpeed;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogRefreshTextureSpeed on a nil value"));
+			return LuaDLL.toluaL_exception(L, e, (obj != null) ? e.Message : ("attempt to index fogRefreshTextureSpeed on a nil value"));
 		}
-		return result;
 	}
 }

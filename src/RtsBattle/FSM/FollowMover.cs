@@ -145,7 +145,7 @@ namespace RtsBattle.FSM
 
                 //calculate the speed required to reach the target given the desired
                 //deceleration
-                var speed = dist / (float)(DecelerationTweaker);
+                var speed = dist / DecelerationTweaker;
 
                 //make sure the velocity does not exceed the max
                 speed = Mathf.Min(speed, m_unit.Speed * 2);
