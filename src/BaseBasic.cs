@@ -15,31 +15,13 @@ public struct BaseBasic
 	/// </summary>
 	public static bool operator !=(BaseBasic a, BaseBasic b)
 	{
-		bool result;
 		// Equality ignores m_coord and m_unlock_block, so bases differing only there compare
 		// equal.
-		if (a.m_id == b.m_id && a.m_coord_id == b.m_coord_id && a.m_name == b.m_name)
-		{
-			result = false;
-		}
-		else
-		{
-			result = true;
-		}
-		return result;
+		return !(a.m_id == b.m_id && a.m_coord_id == b.m_coord_id && a.m_name == b.m_name);
 	}
 
 	public static bool operator ==(BaseBasic a, BaseBasic b)
 	{
-		bool result;
-		if (a.m_id == b.m_id && a.m_coord_id == b.m_coord_id && a.m_name == b.m_name)
-		{
-			result = true;
-		}
-		else
-		{
-			result = false;
-		}
-		return result;
+		return a.m_id == b.m_id && a.m_coord_id == b.m_coord_id && a.m_name == b.m_name;
 	}
 }

@@ -124,8 +124,7 @@ public class Character : MonoBehaviour
     public Vector3 GetCameraPos()
     {
         // This uses the forward captured in SetCamera, not the camera's current forward.
-        Vector3 camera_pos = transform.position + distance * forward * -1f;
-        return camera_pos;
+        return transform.position + distance * forward * -1f;
     }
 
     public void UpdateTargetPositon(Action<bool> call_back, Vector3 new_pos)

@@ -133,8 +133,7 @@ public class NewSoundManager
     static string GetSoundBankPath()
     {
         // No separator is inserted, so the asset path must already end with one.
-        string path = (AssetUpdateManager.GetAssetPath()+ "audio");
-        return path;
+        return AssetUpdateManager.GetAssetPath()+ "audio";
     }
 
     static ObjectPool<string, string> s_music_pool;
