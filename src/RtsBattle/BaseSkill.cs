@@ -175,7 +175,7 @@ namespace RtsBattle
 
         #endregion
 
-        #region 跨文件技能逻辑
+        #region 技能配置
         /// <summary>
         /// The break leaves only the inner loop. The result is the zone of the first area bullet in
         /// the last stage that has one, or null if every bullet is single-target.

@@ -4,7 +4,7 @@ using Pathfinding;
 
 namespace RtsBattle
 {
-    // 可能是工具类
+    // 移动路径工具类
     public static class MoverHelper
     {
         // 直接中点转向路径
