@@ -17,7 +17,7 @@ public struct BaseBasic
 	{
 		// Equality ignores m_coord and m_unlock_block, so bases differing only there compare
 		// equal.
-		return !(a.m_id == b.m_id && a.m_coord_id == b.m_coord_id && a.m_name == b.m_name);
+		return !(a == b);
 	}
 
 	public static bool operator ==(BaseBasic a, BaseBasic b)
